@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class Loging : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+    void Update()
+    {
+
+    }
+}

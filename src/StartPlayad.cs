@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class StartPlayAd : MonoBehaviour
+{
+    void Start()
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "Weapon", menuName = "Weapons/Weapon", order = 1)]
+public class Weapon : ScriptableObject {
+
+	public string weaponName = "New Weapon";
+	public Sprite weaponImage;
+	public GameObject weaponModel;
+
+	public int price;
+	public float damage;
+	public int ammo;
+	public int magazineSize;
+	/// <summary>
+	/// Lower is better; BestAccuracyWeapon picks the minimum.
+	/// </summary>
+	public float inaccuracy;
+}
