@@ -181,6 +181,7 @@ public class MainMenuNew : MonoBehaviour {
 		buttonImages[weaponsInfo.IndexOf(selectedWeapon)].color = Color.red;
 
 		if (!Prefs.Instance.HasWeapon (weaponsInfo.IndexOf(selectedWeapon))) {
+			weaponPrice.SetActive (true);
 			weaponPrice.gameObject.GetComponentInChildren<Text>().text = selectedWeapon.price.ToString();
 			buyButton.gameObject.SetActive (true);
 			equipBtn.gameObject.SetActive (false);
