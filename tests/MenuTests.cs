@@ -51,6 +51,7 @@ public class MenuTests
     [Fact]
     public void ComingBackFromALevelOpensTheLevelOrTheWeaponsCanvas()
     {
+        Play.Start();
         Play.Level(1);
         Play.Do("click WeaponsBtn", "wait 3");
         Assert.Equal("mainmenu", SceneManager.GetActiveScene().name);

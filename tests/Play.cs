@@ -38,16 +38,12 @@ static class Play
 
     public static bool Active(string name) => GameObject.Find(name) != null;
 
-    public static object Field(object target, string name) =>
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-
     public static void Set(object target, string name, object value) =>
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 
-    // From the menu: opens the level page, picks level n and plays it.
-    public static void Level(int n, string ad = null)
+    // From the menu of a started run: opens the level page, picks level n and plays it.
+    public static void Level(int n)
     {
-        Start(ad);
         Do("wait 3");
         if (n > 1) PlayerPrefs.SetInt("complete" + n, 1);
         Do("click Levels", "click Level" + n, "click Play", "wait 0.5");

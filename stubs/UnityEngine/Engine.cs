@@ -70,7 +70,6 @@ namespace UnityEngine
                 if (loading.progress >= 0.9f && loading.allowSceneActivation)
                 {
                     loading.progress = 1;
-                    loading.isDone = true;
                     pendingScene = loading.scene;
                     loading = null;
                 }
@@ -200,7 +199,6 @@ namespace UnityEngine
     {
         internal int scene;
         public float progress { get; internal set; }
-        public bool isDone { get; internal set; }
         public bool allowSceneActivation = true;
     }
 
@@ -330,7 +328,6 @@ namespace UnityEngine
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public override string ToString() => $"({x}, {y}, {z})";
     }
 
     public struct Color

@@ -50,8 +50,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() =>
             Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
 
-        public static T FindObjectOfType<T>() => FindObjectsOfType<T>().FirstOrDefault();
-
         public static Object FindObjectOfType(Type type) => FindObjectsOfType<Component>().FirstOrDefault(type.IsInstanceOfType);
 
         // Copies the object with its children and components; references inside point at the copy.
@@ -166,7 +164,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
 
@@ -189,7 +186,6 @@ namespace UnityEngine
         }
 
         public Transform root => parent is null ? this : parent.root;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
     }
