@@ -275,7 +275,7 @@ public class ExternalAndroidController : MonoBehaviour
     IEnumerator TestFirstOpen()
     {
         FirstOpenGame = true;
-        // The timer waits for the scene named "mainmenu"; after 10 seconds it only logs an error.
+        // The timer waits for the scene named "mainmenu"; after 10 seconds it logs an error and stops.
         for (float timer = 0; ; )
         {
             yield return 0;
@@ -286,7 +286,7 @@ public class ExternalAndroidController : MonoBehaviour
             if (timer >= 10)
             {
                 Debug.LogError("First loaded scene Failed !!! ");
-                StopCoroutine(TestFirstOpen());
+                yield break;
             }
             timer += Time.deltaTime;
         }
@@ -336,8 +336,8 @@ public class ExternalAndroidController : MonoBehaviour
     /// </summary>
     public void ObAd()
     {
-        // The interstitial plays when AdSwitch is 1 or when the mode reads SHENHEBAO.
-        if (GetAdSwitch == 1 || G_gameType == GameType.SHENHEBAO)
+        // The interstitial plays only when AdSwitch is 1, never in the SHENHEBAO mode.
+        if (GetAdSwitch == 1)
         {
             Debug.Log("=========广告内容开启");
             s_jo.CallStatic("PlayAd", "0");

@@ -11,6 +11,8 @@ public class GameTimeController : MonoBehaviour
     [SerializeField]
     private const int AdInterval = 60;
 
+    private Coroutine adTimer;
+
     #region 单例
     public static GameTimeController Inter
     {
@@ -31,12 +33,13 @@ public class GameTimeController : MonoBehaviour
 
     public void Init()
     {
-        // Timed ads run only for the two modes where AllowShowAd would be true.
-        if (ExternalAndroidController.Inter.G_gameType == ExternalAndroidController.GameType.GUANGGAOBAO
-            || ExternalAndroidController.Inter.G_gameType == ExternalAndroidController.GameType.HEIBAO)
+        // Timed ads run only for the two modes where AllowShowAd would be true, and only one timer
+        // runs however many scenes call Init.
+        if (adTimer == null && (ExternalAndroidController.Inter.G_gameType == ExternalAndroidController.GameType.GUANGGAOBAO
+            || ExternalAndroidController.Inter.G_gameType == ExternalAndroidController.GameType.HEIBAO))
         {
             //60s间隔倒计时
-            StartCoroutine(EveryAdInterval());
+            adTimer = StartCoroutine(EveryAdInterval());
             Debug.Log("Unity===计时广告开启");
         }
     }

@@ -54,6 +54,7 @@ public class MouseDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     {   
         _isDrag = false;
         _isMouseDown = false;
+        pos = Vector3.zero;
         StopCoroutine("PosUpdate");
     }
   

@@ -184,7 +184,7 @@ public class LevelTests
     [Fact]
     public void PauseResumeRestartMenuAndQuit()
     {
-        Play.Start();
+        Play.Start(ad: "1");
         Play.Level(1);
         int ads = Play.Count("=========广告内容开启");
         Play.Do("click OK", "click Pause");

@@ -65,7 +65,7 @@ public class StartupTests
     }
 
     [Fact]
-    public void ObAdAsksOnlyWithTheAdSwitchOrInShenhebaoAndInitRunsOnce()
+    public void ObAdAsksOnlyWithTheAdSwitchNotInShenhebaoAndInitRunsOnce()
     {
         Play.Start(hb: "1");
         Play.Do("wait 3.5");
@@ -75,6 +75,9 @@ public class StartupTests
         Android.ObAd("3");
         Assert.Equal(1, Play.Count("[Android] ad 3 shown"));
         Android.SetHbSwitch = 0;
+        Android.ObAd();
+        Assert.Equal(0, Play.Count("[Android] ad 0 shown"));
+        Android.SetAdSwitch = 1;
         Android.ObAd();
         Assert.Equal(1, Play.Count("[Android] ad 0 shown"));
         Assert.True(Android.InitComplete);
@@ -127,7 +130,9 @@ public class StartupTests
     public void TimedAdsComeEverySixtySecondsOfGameTimeOutsideShenhebao()
     {
         Play.Start(ad: "1", hb: "1");
-        Play.Do("wait 63");
+        Play.Do("wait 3");
+        GameTimeController.Inter.Init();
+        Play.Do("wait 60");
         Assert.Equal(1, Play.Count("[Android] ad 0 shown"));
         Time.timeScale = 0;
         Play.Do("wait 120");
