@@ -202,12 +202,9 @@ public class GameController : MonoBehaviour
 		
 		
 		// Set texts on gameover canvas gameobject
-		var h = ((int)FPSPlayerComponent.HitPoints).ToString();
-		healthText.text = h;
-		var a = bulletsLeft.ToString() + " \\ " + ammoLeft.ToString ();
-		ammo_bulletsText.text = a;
-		var e = deadEnemies.ToString () + " \\ " + totalEnemies.ToString ();
-		enemiesText.text = e;
+		healthText.text = ((int)FPSPlayerComponent.HitPoints).ToString();
+		ammo_bulletsText.text = bulletsLeft.ToString() + " \\ " + ammoLeft.ToString ();
+		enemiesText.text = deadEnemies.ToString () + " \\ " + totalEnemies.ToString ();
 		
 		
 		// change colors on low ammo
