@@ -304,7 +304,7 @@ public class ExternalAndroidController : MonoBehaviour
 
         // The active scene is checked every 0.2 s; isOn makes sure show and hide are each sent
         // once per change into or out of the menu.
-        for (float i = 0; ; )
+        while (true)
         {
             if (SceneManager.GetActiveScene().name == SceneName)
             {
@@ -323,8 +323,6 @@ public class ExternalAndroidController : MonoBehaviour
                 }
             }
             yield return new WaitForSeconds(0.2f);
-
-            i += Time.deltaTime;
         }
     }
 
@@ -474,7 +472,7 @@ public class ExternalAndroidController : MonoBehaviour
     public static bool isNewDay(string type = "IsNewDay")
     {
         // The key holds past dates joined by '/', and it grows by one entry for each new day.
-        if (PlayerPrefs.GetString(type).Contains(DateTime.Now.ToLongDateString().ToString()))  //长时间
+        if (PlayerPrefs.GetString(type).Contains(DateTime.Now.ToLongDateString()))  //长时间
         {
             return false;
 
@@ -483,7 +481,7 @@ public class ExternalAndroidController : MonoBehaviour
         {
 
             string type0 = PlayerPrefs.GetString(type); //长时间
-            PlayerPrefs.SetString(type, type0 + '/' + DateTime.Now.ToLongDateString().ToString());
+            PlayerPrefs.SetString(type, type0 + '/' + DateTime.Now.ToLongDateString());
             return true;
         }
     }
