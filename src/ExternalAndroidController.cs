@@ -489,16 +489,16 @@ public class ExternalAndroidController : MonoBehaviour
     /// <summary>
     /// 该场景是否本次运行第一次
     /// </summary>
-    /// <param name="Count"></param>
+    /// <param name="buildIndex"></param>
     /// <returns></returns>
-    public bool GetOnFirstOpenScene(int Count)
+    public bool GetOnFirstOpenScene(int buildIndex)
     {
-        // The flag is used up only when Count is the active scene; otherwise it is only read.
-        if (Count == SceneManager.GetActiveScene().buildIndex)
+        // The flag is used up only when buildIndex is the active scene; otherwise it is only read.
+        if (buildIndex == SceneManager.GetActiveScene().buildIndex)
         {
-            if (OnFirstOpenScenes[Count])
+            if (OnFirstOpenScenes[buildIndex])
             {
-                OnFirstOpenScenes[Count] = false;
+                OnFirstOpenScenes[buildIndex] = false;
                 Debug.Log("Unity==场景首次运行");
                 return true;
             }
@@ -511,7 +511,7 @@ public class ExternalAndroidController : MonoBehaviour
         Debug.Log("Unity==场景编号不匹配");
 
         // Here the flag is returned without being cleared.
-        return OnFirstOpenScenes[Count];
+        return OnFirstOpenScenes[buildIndex];
     }
 
     /// <summary>
