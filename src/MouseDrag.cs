@@ -7,8 +7,8 @@ public class MouseDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 {
     private bool _isDrag; // 드래그 중인가
     private bool _isMouseDown; // 마우스가 눌렸는가
-    private Vector3 pos; // 마우스 마지막으로 움직인 좌표와 현재 좌표의 차이
-    private Vector3 office; // 마우스 현재 좌표
+    private Vector3 delta; // 마우스 마지막으로 움직인 좌표와 현재 좌표의 차이
+    private Vector3 mousePos; // 마우스 현재 좌표
  
  
     // 끌기 시작할 때
@@ -16,7 +16,7 @@ public class MouseDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     {   
         StartCoroutine("PosUpdate"); // 마우스 위치를 가져오는 코루틴 시작
         _isDrag = true;
-        // 마우스가 움직이지 않은 상태로 드래그를 시작하면 pos 차이가 없으므로 한 프레임 지연시켜 이를 방지한다
+        // 마우스가 움직이지 않은 상태로 드래그를 시작하면 delta 차이가 없으므로 한 프레임 지연시켜 이를 방지한다
         StartCoroutine(OpenIsMouseDown());
     }
  
@@ -28,9 +28,9 @@ public class MouseDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
             {
                 if (_isMouseDown) 
                 {
-                    pos = office - Input.mousePosition;
+                    delta = mousePos - Input.mousePosition;
                 }
-                office = Input.mousePosition;
+                mousePos = Input.mousePosition;
             }
  
             yield return null;
@@ -46,7 +46,7 @@ public class MouseDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     // 끌 때
     public void OnDrag(PointerEventData eventData)
     {
-        transform.position -= pos;
+        transform.position -= delta;
     }
  
     // 끝날 때
@@ -54,7 +54,7 @@ public class MouseDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     {   
         _isDrag = false;
         _isMouseDown = false;
-        pos = Vector3.zero;
+        delta = Vector3.zero;
         StopCoroutine("PosUpdate");
     }
   
