@@ -115,7 +115,7 @@ public class ButtonPad : MonoBehaviour {
         {
             Prefs.Instance.CurrentCash -= 100;
 
-            Game_GetTherWeaper.onthisWeapon.AddButtle(20);
+            Game_GetTherWeaper.currentWeapon.AddButtle(20);
 
             AddBulletBtn.SetActive(false);
 

@@ -5,17 +5,17 @@ public class Game_GetTherWeaper : MonoBehaviour
 {
     [SerializeField]
     private WeaponBehavior[] WeaponBehaviourList;
-    public static WeaponBehavior onthisWeapon;
+    public static WeaponBehavior currentWeapon;
 
     // Start is called before the first frame update
     private System.Collections.IEnumerator Start()
     {
         yield return new WaitForSeconds(1);
-        foreach (WeaponBehavior ele in WeaponBehaviourList)
+        foreach (WeaponBehavior weapon in WeaponBehaviourList)
         {
-            if (ele.gameObject.activeSelf)
+            if (weapon.gameObject.activeSelf)
             {
-                onthisWeapon=ele;
+                currentWeapon=weapon;
             }
         }
     }

@@ -29,9 +29,9 @@ public class LevelTests
         Assert.Equal(0.3f, GameObject.Find("MusicController").GetComponent<AudioSource>().volume);
         Assert.True(Chartboost.hasInterstitial(CBLocation.Default));
         Play.Do("click OK", "wait 0.9");
-        Assert.Null(Game_GetTherWeaper.onthisWeapon);
+        Assert.Null(Game_GetTherWeaper.currentWeapon);
         Play.Do("wait 0.2");
-        Assert.Same(mp5, Game_GetTherWeaper.onthisWeapon);
+        Assert.Same(mp5, Game_GetTherWeaper.currentWeapon);
     }
 
     [Fact]
