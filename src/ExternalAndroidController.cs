@@ -358,23 +358,23 @@ public class ExternalAndroidController : MonoBehaviour
 
     }
 
-    public void UserDefined(string n, string temp = "0")
+    public void UserDefined(string methodName, string arg = "0")
     {
 
-        Debug.Log("=========启用自定义Java函数 方法名  " + n + "参数:" + temp);
-        s_jo.CallStatic(n, temp);
+        Debug.Log("=========启用自定义Java函数 方法名  " + methodName + "参数:" + arg);
+        s_jo.CallStatic(methodName, arg);
     }
     /// <summary>
     /// 自定义Java函数
     /// </summary>
     /// <typeparam name="T">期望返回值类型</typeparam>
-    /// <param name="n">方法名</param>
-    /// <param name="temp">发送的参数</param>
+    /// <param name="methodName">方法名</param>
+    /// <param name="arg">发送的参数</param>
     /// <returns></returns>
-    public T UserDefined<T>(string n, string temp = "0")
+    public T UserDefined<T>(string methodName, string arg = "0")
     {
-        Debug.Log("=========启用自定义Java函数 方法名  " + n + "参数:" + temp);
-        return s_jo.CallStatic<T>(n, temp);
+        Debug.Log("=========启用自定义Java函数 方法名  " + methodName + "参数:" + arg);
+        return s_jo.CallStatic<T>(methodName, arg);
     }
 
     /// <summary>
